@@ -34,7 +34,7 @@ namespace KBiRalrevelServer
     public static ServiceHost Open(string address, string service)
     {
       ServiceHost host = new ServiceHost(typeof(KBiRalrevelWCF));
-      host.AddServiceEndpoint(typeof(IKBiRalrevelWCF), new NetTcpBinding(SecurityMode.None),
+      host.AddServiceEndpoint(typeof(IKBiRalrevelWCF), new NetTcpBinding(SecurityMode.Transport),
         "net.tcp://" + address + "/" + service);
       host.Open();
       return host;

@@ -7,7 +7,7 @@ namespace KactusDiscovery
   {
     public ServiceWrapper(string valueA, string valueB)
     {
-      Channel = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None),
+      Channel = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.Transport),
         new EndpointAddress("net.tcp://" + valueA + "/" + valueB)).CreateChannel();
     }
 
