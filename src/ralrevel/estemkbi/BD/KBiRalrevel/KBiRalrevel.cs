@@ -69,7 +69,7 @@ namespace KBiRalrevelBD
       object lresult;
       try
       {
-        lresult = (object)com.AS_ApplyUpdates(
+        lresult = com.AS_ApplyUpdates(
           ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
         if (lresult == null)
         {
@@ -84,7 +84,7 @@ namespace KBiRalrevelBD
       catch (System.ServiceModel.CommunicationException)
       {
         InicializaServer();
-        lresult = (object)com.AS_ApplyUpdates(
+        lresult = com.AS_ApplyUpdates(
           ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
         if (lresult == null)
         {
@@ -95,7 +95,7 @@ namespace KBiRalrevelBD
       catch (System.TimeoutException)
       {
         InicializaServer();
-        lresult = (object)com.AS_ApplyUpdates(ProviderName, Delta,
+        lresult = com.AS_ApplyUpdates(ProviderName, Delta,
           MaxErrors, out ErrorCount, ref OwnerData);
         if (lresult == null)
         {
@@ -129,7 +129,7 @@ namespace KBiRalrevelBD
       }
       try
       {
-        lresult = (object)com.AS_GetRecords(ProviderName, Count, out RecsOut,
+        lresult = com.AS_GetRecords(ProviderName, Count, out RecsOut,
           Options, CommandText, ref lObject, ref OwnerData);
         Params = "";
         return (lresult);
@@ -141,7 +141,7 @@ namespace KBiRalrevelBD
       catch (System.ServiceModel.CommunicationException)
       {
         InicializaServer();
-        lresult = (object)com.AS_GetRecords(ProviderName, Count, out RecsOut,
+        lresult = com.AS_GetRecords(ProviderName, Count, out RecsOut,
           Options, CommandText, ref lObject, ref OwnerData);
         Params = "";
         return (lresult);
@@ -149,7 +149,7 @@ namespace KBiRalrevelBD
       catch (System.TimeoutException)
       {
         InicializaServer();
-        lresult = (object)com.AS_GetRecords(ProviderName, Count, out RecsOut,
+        lresult = com.AS_GetRecords(ProviderName, Count, out RecsOut,
           Options, CommandText, ref lObject, ref OwnerData);
         Params = "";
         return (lresult);
@@ -176,7 +176,7 @@ namespace KBiRalrevelBD
       }
       try
       {
-        lresult = (object)com.AS_DataRequest(ProviderName, lObject);
+        lresult = com.AS_DataRequest(ProviderName, lObject);
         return (lresult);
       }
       catch (System.ServiceModel.FaultException ex)
@@ -186,7 +186,7 @@ namespace KBiRalrevelBD
       catch (System.ServiceModel.CommunicationException)
       {
         InicializaServer();
-        lresult = (object)com.AS_DataRequest(ProviderName, lObject);
+        lresult = com.AS_DataRequest(ProviderName, lObject);
         return (lresult);
       }
       catch (System.TimeoutException ex)
@@ -204,7 +204,7 @@ namespace KBiRalrevelBD
       object lresult;
       try
       {
-        lresult = (object)com.AS_GetProviderNames();
+        lresult = com.AS_GetProviderNames();
         return (lresult);
       }
       catch (System.ServiceModel.FaultException ex)
@@ -214,7 +214,7 @@ namespace KBiRalrevelBD
       catch (System.ServiceModel.CommunicationException)
       {
         InicializaServer();
-        lresult = (object)com.AS_GetProviderNames();
+        lresult = com.AS_GetProviderNames();
         return (lresult);
       }
       catch (System.TimeoutException ex)
@@ -231,7 +231,7 @@ namespace KBiRalrevelBD
       object lresult;
       try
       {
-        lresult = (object)com.AS_GetParams(ProviderName, ref OwnerData);
+        lresult = com.AS_GetParams(ProviderName, ref OwnerData);
         return (lresult);
       }
       catch (System.ServiceModel.FaultException ex)
@@ -241,7 +241,7 @@ namespace KBiRalrevelBD
       catch (System.ServiceModel.CommunicationException)
       {
         InicializaServer();
-        lresult = (object)com.AS_GetParams(ProviderName, ref OwnerData);
+        lresult = com.AS_GetParams(ProviderName, ref OwnerData);
         return (lresult);
       }
       catch (System.TimeoutException ex)
@@ -263,7 +263,7 @@ namespace KBiRalrevelBD
       object lresult;
       try
       {
-        lresult = (object)com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
+        lresult = com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
         return (lresult);
       }
       catch (System.ServiceModel.FaultException ex)
@@ -273,7 +273,7 @@ namespace KBiRalrevelBD
       catch (System.ServiceModel.CommunicationException)
       {
         InicializaServer();
-        lresult = (object)com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
+        lresult = com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
         return (lresult);
       }
       catch (System.TimeoutException ex)
@@ -325,7 +325,7 @@ namespace KBiRalrevelBD
         Object[] lObject = (Object[])p_data_in;
         Object[] lObject1;
         int resultado = com.ProgramLogin(lObject, out lObject1, out p_txtError);
-        p_data_out = (object)lObject1;
+        p_data_out = lObject1;
         return (resultado);
       }
       catch (System.ServiceModel.FaultException ex)
@@ -334,13 +334,13 @@ namespace KBiRalrevelBD
       }
       catch (System.ServiceModel.CommunicationException ex)
       {
-        p_data_out = (object)0;
+        p_data_out = 0;
         p_txtError = ex.Message;
         return (0);
       }
       catch (System.TimeoutException ex)
       {
-        p_data_out = (object)0;
+        p_data_out = 0;
         p_txtError = ex.Message;
         return (0);
       }
@@ -366,7 +366,7 @@ namespace KBiRalrevelBD
       {
         Object[] lObject1;
         int resultado = com.Generic(lObject, out lObject1);
-        pDataOUT = (object)lObject1;
+        pDataOUT = lObject1;
         return (resultado);
       }
       catch (System.ServiceModel.FaultException ex)
@@ -441,7 +441,7 @@ namespace KBiRalrevelBD
         Object[] lObject = (Object[])pArrPrograma;
         Object[] lObject1;
         com.BuscarPathProgramaArreglo(lObject, pStParams, pStTipUsua, pStCodUsua, out lObject1);
-        pDataOUT = (object)lObject1;
+        pDataOUT = lObject1;
       }
       catch (System.ServiceModel.FaultException ex)
       {
@@ -516,7 +516,7 @@ namespace KBiRalrevelBD
         Object[] lObject = (Object[])pDataIN;
           Object[] lObject1;
           int resultado = com.EjecutarSQL(lObject, out lObject1, out pStError);
-          pDataOUT = (object)lObject1;
+          pDataOUT = lObject1;
           return (resultado);
 
       }
@@ -530,7 +530,7 @@ namespace KBiRalrevelBD
         Object[] lObject = (Object[])pDataIN;
         Object[] lObject1;
         int resultado = com.EjecutarSQL(lObject, out lObject1, out pStError);
-        pDataOUT = (object)lObject1;
+        pDataOUT = lObject1;
         return (resultado);
       }
       catch (System.TimeoutException)
@@ -539,7 +539,7 @@ namespace KBiRalrevelBD
         Object[] lObject = (Object[])pDataIN;
         Object[] lObject1;
         int resultado = com.EjecutarSQL(lObject, out lObject1, out pStError);
-        pDataOUT = (object)lObject1;
+        pDataOUT = lObject1;
         return (resultado);
       }
       catch (Exception ex)
