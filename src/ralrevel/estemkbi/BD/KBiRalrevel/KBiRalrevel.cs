@@ -163,7 +163,6 @@ namespace KBiRalrevelBD
       String ProviderName,
       object Data)
     {
-      object lresult;
       object[] lObject = null;
       if (Data != DBNull.Value)
       {
@@ -176,8 +175,7 @@ namespace KBiRalrevelBD
       }
       try
       {
-        lresult = com.AS_DataRequest(ProviderName, lObject);
-        return (lresult);
+        return com.AS_DataRequest(ProviderName, lObject);
       }
       catch (System.ServiceModel.FaultException ex)
       {
@@ -186,8 +184,7 @@ namespace KBiRalrevelBD
       catch (System.ServiceModel.CommunicationException)
       {
         InicializaServer();
-        lresult = com.AS_DataRequest(ProviderName, lObject);
-        return (lresult);
+        return com.AS_DataRequest(ProviderName, lObject);
       }
       catch (System.TimeoutException ex)
       {
@@ -201,11 +198,9 @@ namespace KBiRalrevelBD
 
     public object AS_GetProviderNames()
     {
-      object lresult;
       try
       {
-        lresult = com.AS_GetProviderNames();
-        return (lresult);
+        return com.AS_GetProviderNames();
       }
       catch (System.ServiceModel.FaultException ex)
       {
@@ -214,8 +209,7 @@ namespace KBiRalrevelBD
       catch (System.ServiceModel.CommunicationException)
       {
         InicializaServer();
-        lresult = com.AS_GetProviderNames();
-        return (lresult);
+        return com.AS_GetProviderNames();
       }
       catch (System.TimeoutException ex)
       {
@@ -228,11 +222,9 @@ namespace KBiRalrevelBD
     }
     public object AS_GetParams(string ProviderName, ref object OwnerData)
     {
-      object lresult;
       try
       {
-        lresult = com.AS_GetParams(ProviderName, ref OwnerData);
-        return (lresult);
+        return com.AS_GetParams(ProviderName, ref OwnerData);
       }
       catch (System.ServiceModel.FaultException ex)
       {
@@ -241,8 +233,7 @@ namespace KBiRalrevelBD
       catch (System.ServiceModel.CommunicationException)
       {
         InicializaServer();
-        lresult = com.AS_GetParams(ProviderName, ref OwnerData);
-        return (lresult);
+        return com.AS_GetParams(ProviderName, ref OwnerData);
       }
       catch (System.TimeoutException ex)
       {
@@ -260,11 +251,9 @@ namespace KBiRalrevelBD
       int RequestType,
       ref object OwnerData)
     {
-      object lresult;
       try
       {
-        lresult = com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
-        return (lresult);
+        return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
       }
       catch (System.ServiceModel.FaultException ex)
       {
@@ -273,8 +262,7 @@ namespace KBiRalrevelBD
       catch (System.ServiceModel.CommunicationException)
       {
         InicializaServer();
-        lresult = com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
-        return (lresult);
+        return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
       }
       catch (System.TimeoutException ex)
       {
@@ -390,9 +378,7 @@ namespace KBiRalrevelBD
     {
       try
       {
-        DateTime resultado = com.BuscarFechaServidor();
-        return resultado;
-
+        return com.BuscarFechaServidor();
       }
       catch (System.ServiceModel.FaultException ex)
       {
@@ -465,8 +451,7 @@ namespace KBiRalrevelBD
       try
       {
         Object[] lObject = (Object[])pDataIN;
-        int resultado = com.GenerarRMT(lObject);
-        return resultado;
+        return com.GenerarRMT(lObject);
       }
       catch (System.ServiceModel.FaultException ex)
       {
