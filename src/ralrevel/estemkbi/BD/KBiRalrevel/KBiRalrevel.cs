@@ -1,7 +1,6 @@
 namespace KBiRalrevelBD
 {
   using System;
-  using System.ComponentModel.Design;
   using System.Runtime.InteropServices;
   using Midas;
   using System.ServiceModel;
@@ -114,9 +113,7 @@ namespace KBiRalrevelBD
     {
       object lresult;
       if (CommandText == null) { CommandText = ""; }
-      ;
       if (Params == DBNull.Value) { Params = ""; }
-      ;
       object[] lObject = null;
       if (Params is Object[] & Params != DBNull.Value)
       {
