@@ -540,14 +540,14 @@ namespace KBiRalrevelBD
 
       if (com != null)
       {
-        IClientChannel transientCLientChannel = (IClientChannel)com;
-        if (transientCLientChannel.State == CommunicationState.Faulted)
+        IClientChannel transientClientChannel = (IClientChannel)com;
+        if (transientClientChannel.State == CommunicationState.Faulted)
         {
-          transientCLientChannel.Abort();
+          transientClientChannel.Abort();
         }
         else
         {
-          transientCLientChannel.Close();
+          transientClientChannel.Close();
         }
       }
     }
